@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+public sealed class MonoPInvokeCallbackAttribute : Attribute
+{
+    /// <summary>
+    /// The type argument is accepted but never stored.
+    /// </summary>
+    public MonoPInvokeCallbackAttribute(Type type) { }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class SongsTabSelected : TabSelected {
+
+    public override void selectTab()
+    {
+        if (!Tutorial.isInTutorialMode)
+        {
+            base.selectTab();
+
+            buttonsScript.playClickAudio();
+
+            if (!backgroundAudioScript.isPlaying())
+            {
+                backgroundAudioScript.Play();
+            }
+        }
+    }
+
+    /// <summary>
+    /// tutorialMode 0 makes ScreenTapManager.LoadLevel release the note audio rather than tutorial
+    /// audio. Loads build index 1 synchronously.
+    /// </summary>
+    public void goToMainScene(int selectedSong)
+    {
+        PlayerPrefs.SetInt("song", selectedSong);
+        PlayerPrefs.SetInt("tutorialMode", 0);
+        SceneManager.LoadScene(1);
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class StaticPanel : MonoBehaviour {
+
+    public static StaticPanel Instance;
+
+    // Use this for initialization
+    private void Awake()
+    {
+        // Keeps only the first instance; any later copy is destroyed with its GameObject.
+        if (!Instance)
+        {
+            Instance = this;
+        }
+        else
+        {
+            Destroy(this.gameObject);
+            return;
+        }
+    }
+}
