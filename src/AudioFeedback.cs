@@ -170,13 +170,21 @@ public class AudioFeedback : MonoBehaviour
 		}
 
 		if (detectedPitches.Count != 0) {
-			fileReaderScript.receivePitchNoteNames (receivedNoteNames);
+			handOnPitches (detectedPitches, receivedNoteNames);
 		}
 
 		// Cleared so that the next callback starts with no carried-over pitches.
 		detectedPitches.Clear ();
 	}
 	
+	/// <summary>
+	/// The one step a subclass may replace: where the pitches of a buffer go, in Hz and as names.
+	/// </summary>
+	protected virtual void handOnPitches (List<int> pitches, List<string> pitchNoteNames)
+	{
+		fileReaderScript.receivePitchNoteNames (pitchNoteNames);
+	}
+
 	/// <summary>
 	/// Returns the first note whose margin contains fr, or an empty string if none does; an empty
 	/// string is still added to the list.
