@@ -50,6 +50,7 @@ public class GameTutorial : MonoBehaviour
             // language folder that the load paths are built from.
             setAudioArray();
             loadTutorialAudio();
+            changePauseStartTextInTutorialMode();
             StartCoroutine("runGameTutorial");
         }
         else
@@ -246,8 +247,7 @@ public class GameTutorial : MonoBehaviour
         playAudio(audioIndex);
         yield return new WaitUntil(() => !isAudioPlaying(audioIndex)); //Wait until the audio is done...
 
-        // This message is set only by changePauseStartTextInTutorialMode; if that has not run, it
-        // is empty here.
+        // Set by changePauseStartTextInTutorialMode in Start, in the chosen language.
         pauseContinueStartText.text = messageAfterTutorialAudioHalts;
         dataReaderScript.startGameInTutorialMode();
         AudioFeedback.SetActive(true);

@@ -57,6 +57,8 @@ public class LoginButtonPressed : TabSelected
             homePanel.GetComponent<HomeTabSelected>().selectTab();
             setUsernamePanel();
             nativePanel.gameObject.SetActive(false);
+            // Read by Awake at the next start, which then signs in by itself.
+            PlayerPrefs.SetInt("signed_out", 0);
         }
     }
 

@@ -716,8 +716,19 @@ public class ReadDataFromFile : MonoBehaviour
     {
         return this.lowerStringPresentNotes;
     }
+    /// <summary>
+    /// Returns the note blocks outside [x_start, x_end] to the pool by deactivating them.
+    /// </summary>
     public void poolGameObjectsWhenOffScreen(float x_start, float x_end)
-    { }
+    {
+        foreach (Transform note in this.gameObjects)
+        {
+            if (note.position.x < x_start || note.position.x > x_end)
+            {
+                note.gameObject.SetActive(false);
+            }
+        }
+    }
     public void receivePitchNoteNames(List<string> names)
     {
         // Groups are handled as one or two notes; only positions 0 and 1 are compared. A detected

@@ -34,6 +34,23 @@ public class TextFadeInFadeOut : MonoBehaviour {
         fadeIn = false;
     }
 
+    /// <summary>
+    /// Applies the requested fade to the material colour, kept between minAlpha and maxAlpha.
+    /// </summary>
+    private void Update()
+    {
+        if (fadeIn)
+        {
+            FadeIn();
+        }
+        else if (fadeOut)
+        {
+            FadeOut();
+        }
+        color.a = Mathf.Clamp(color.a, minAlpha, maxAlpha);
+        GetComponent<Renderer>().material.color = color;
+    }
+
     private void FadeIn()
     {
         color.a += fadeSpeed;
