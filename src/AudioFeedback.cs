@@ -156,7 +156,7 @@ public class AudioFeedback : MonoBehaviour
 			fftResult [i] = (float)Math.Sqrt (arrReAfterZeroPadd [i] * arrReAfterZeroPadd [i] + arrIAfterZeroPadd [i] * arrIAfterZeroPadd [i])/fftSizeAfterZeroPadd;
 		}
 
-		// Bins 26 to 110 span roughly 140 to 597 Hz, which covers the 146 to 587 Hz note table.
+		// Bins 26 to 110 span roughly 140 to 592 Hz, which covers the 146 to 587 Hz note table.
 		// The 0.001 threshold sets the peak-picking hysteresis.
 		getPeakFrequency (26, 111, 0.001f);
 
@@ -226,8 +226,8 @@ public class AudioFeedback : MonoBehaviour
 
 	/// <summary>
 	/// Hysteresis peak picker. A peak counts once the signal falls threshold below it. The loop
-	/// stops before index length, so length is an end bin, not a count. The reported Hz uses
-	/// integer division: maxIndex 26 gives 27 * 11025 / 2048 = 145.
+	/// stops before index length, so length is an end bin, not a count. Bin k lies at
+	/// k * 11025 / 2048 Hz, in integer division: maxIndex 27 gives 145.
 	/// </summary>
 	void getPeakFrequency(int offset, int length, float threshold){
 		int mode = 1; // 1 == max, 0 == min
@@ -253,7 +253,7 @@ public class AudioFeedback : MonoBehaviour
 			
 			if (mode == 1) { 
 				if (value < (maximum - threshold)) {
-					int freq = (maxIndex+1) * sampleRate / fftSizeAfterZeroPadd;
+					int freq = maxIndex * sampleRate / fftSizeAfterZeroPadd;
 					detectedPitches.Add (freq);
 					mode = 0; 
 					minimum = value; 
