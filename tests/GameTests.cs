@@ -21,6 +21,7 @@ public class GameTests : Session
         SignInInEnglish();
         Do("click Tutorial", "click GameTutorial");
         Assert.Equal("We are in tutorial mode!", Text("CenterText").text);
+        Assert.Equal("Frets: 0(Upper String) 0(Lower String)   Direction: \"↓\"", Text("TutorialText").text);
         Assert.True(Within(20f, () => FirstGroup().All(r => r.color.g > 0.9f && r.color.r < 0.1f)));
         Assert.True(Within(3f, () => FirstGroup().All(r => r.color.r > 0.9f && r.color.g < 0.1f)));
         Assert.True(Within(5f, () => Text("CenterText").text == "Tap on the screen to start a new game!"));
@@ -43,6 +44,8 @@ public class GameTests : Session
         Assert.DoesNotContain("shown", printed.ToString().Split("interstitial").Last());
         Do("tap", "wait 20");
         Assert.Contains("Ads: interstitial <ADMOB_ANDROID_INTERSTITIAL_ID> shown", printed.ToString());
+        Do("click Exit");
+        Assert.Single(Regex.Matches(printed.ToString(), "Ads: banner .* loaded"));
     }
 
     [Fact]

@@ -1,6 +1,6 @@
 // Stand-in for the Android Native Audio plug-in (not the plug-in itself): no audio files ship and
-// nothing sounds. Loading hands out ids, play prints the file's path, and a played ANAMusic file
-// counts as playing for one second of game time.
+// nothing sounds. Loading hands out ids; load, play and release print the file's path, and a
+// played ANAMusic file counts as playing for one second of game time.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -16,6 +16,7 @@ namespace Nn.Ana.Extension
 
         public static int load(string audioFile, bool usePersistentDataPath, Action<int> callback)
         {
+            Debug.Log("Native audio: load " + audioFile);
             files[++lastId] = audioFile;
             return lastId;
         }
@@ -42,6 +43,7 @@ public static class ANAMusic
 
     public static int load(string audioFile, bool usePersistentDataPath, bool loadAsynchronous, Action<int> loadedCallback, bool playInBackground)
     {
+        Debug.Log("Native music: load " + audioFile);
         Nn.Ana.Extension.AndroidNativeAudio.files[++Nn.Ana.Extension.AndroidNativeAudio.lastId] = audioFile;
         return Nn.Ana.Extension.AndroidNativeAudio.lastId;
     }

@@ -13,7 +13,7 @@ namespace GoogleMobileAds.Common
 
 namespace GoogleMobileAds.Api
 {
-    public enum AdPosition { Top, Bottom }
+    public enum AdPosition { Bottom }
 
     public class AdSize
     {

@@ -58,16 +58,31 @@ namespace UnityEngine
                 again = false;
                 foreach (MonoBehaviour b in Behaviours().Where(b => !b.started))
                 {
+                    if (!Live(b)) continue;
                     b.started = again = true;
                     Send(b, "Start");
                 }
             }
-            foreach (MonoBehaviour b in Behaviours()) Send(b, "Update");
+            Broadcast("Update");
             foreach (MonoBehaviour b in Behaviours()) b.ResumeCoroutines(false);
-            foreach (MonoBehaviour b in Behaviours().Where(b => b.started)) Send(b, "LateUpdate");
+            Broadcast("LateUpdate");
             AudioSource.Mix();
             foreach (MonoBehaviour b in Behaviours()) b.ResumeCoroutines(true);
             SceneManager.FinishLoading();
+        }
+
+        /// <summary>A script deactivated or destroyed earlier in the frame is skipped.</summary>
+        private static bool Live(MonoBehaviour b)
+        {
+            return b && b.gameObject.activeInHierarchy;
+        }
+
+        private static void Broadcast(string message)
+        {
+            foreach (MonoBehaviour b in Behaviours().Where(b => b.started))
+            {
+                if (Live(b)) Send(b, message);
+            }
         }
 
         /// <summary>Every awake script on an active object, in hierarchy order.</summary>

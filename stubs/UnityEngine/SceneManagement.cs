@@ -8,11 +8,10 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
-        public int buildIndex { get; internal set; }
     }
 
     public static class SceneManager
@@ -70,7 +69,7 @@ namespace UnityEngine.SceneManagement
                 operation.progress = 1f;
                 operation.isDone = true;
             }
-            sceneLoaded?.Invoke(new Scene { buildIndex = index }, LoadSceneMode.Single);
+            sceneLoaded?.Invoke(new Scene(), LoadSceneMode.Single);
         }
 
         internal static void Reset()
