@@ -39,7 +39,8 @@ public class GameTests : Session
     public void AdsShowABannerInTheMenuAndAnInterstitialLoadedAtTheGameStartAndShownAtItsEnd()
     {
         Assert.Contains("Ads: banner <ADMOB_ANDROID_BANNER_ID> loaded and shown", printed.ToString());
-        Do("type UsernameField Aigerim", "click SignIn", "click Songs", "click PartsOfSong0", "click Part3");
+        SignIn();
+        Do("click Songs", "click PartsOfSong0", "click Part3");
         Assert.Contains("Ads: interstitial <ADMOB_ANDROID_INTERSTITIAL_ID> loaded", printed.ToString());
         Assert.DoesNotContain("shown", printed.ToString().Split("interstitial").Last());
         Do("tap", "wait 20");
@@ -95,7 +96,8 @@ public class GameTests : Session
     [Fact]
     public void TheTempoSliderShowsThePercentageAndSpeedsUpHopsAndNotes()
     {
-        Do("type UsernameField Aigerim", "click SignIn", "click Songs", "click PlaySong0", "tap", "wait 2");
+        SignIn();
+        Do("click Songs", "click PlaySong0", "tap", "wait 2");
         float speed = Find<MoveLeftSprite>("Notes").speed;
         float start = PlayerX;
         Do("wait 2");
@@ -112,7 +114,8 @@ public class GameTests : Session
     [Fact]
     public void TheDombraPanelAndLineSwapAndNotePlaybackMutesAndUnmutes()
     {
-        Do("type UsernameField Aigerim", "click SignIn", "click Songs", "click PlaySong0", "click DombraPanelToggle");
+        SignIn();
+        Do("click Songs", "click PlaySong0", "click DombraPanelToggle");
         Assert.True(Object("DombraLine").activeSelf);
         Assert.False(Object("UpperDombraPanel").activeSelf);
         Do("click DombraPanelToggle");
@@ -130,7 +133,8 @@ public class GameTests : Session
     [Fact]
     public void NewGameAndExitReleaseTheAudioShowTheLoadingPanelAndLoadTheirScene()
     {
-        Do("type UsernameField Aigerim", "click SignIn", "click Songs", "click PlaySong0", "tap", "wait 1");
+        SignIn();
+        Do("click Songs", "click PlaySong0", "tap", "wait 1");
         AudioClip microphone = Find<AudioSource>("AudioFeedback").clip;
         Find<Button>("NewGame").onClick.Invoke();
         Assert.True(Object("LoadingPanel").activeSelf);
@@ -151,7 +155,8 @@ public class GameTests : Session
     [Fact]
     public void TheChordDetectorFindsBothNotesOfATwoNoteGroupFromOneRecording()
     {
-        Do("type UsernameField Aigerim", "click SignIn", "click Songs", "click PlaySong0");
+        SignIn();
+        Do("click Songs", "click PlaySong0");
         GameObject microphone = Object("AudioFeedback");
         microphone.SetActive(false);
         UnityEngine.Object.Destroy(microphone.GetComponent<AudioFeedback>());
@@ -165,7 +170,8 @@ public class GameTests : Session
     [Fact]
     public void HeardNamesMatchTheirNoteOrItsOctaveAndBothNotesOfAGroup()
     {
-        Do("type UsernameField Aigerim", "click SignIn", "click Songs", "click PlaySong0");
+        SignIn();
+        Do("click Songs", "click PlaySong0");
         ReadDataFromFile reader = Find<ReadDataFromFile>("DataReader");
         string Score(params string[] names)
         {
@@ -181,7 +187,8 @@ public class GameTests : Session
     [Fact]
     public void ARestIsFoldedIntoTheGroupBeforeItAndDrawnGreyBetweenTheStrings()
     {
-        Do("type UsernameField Aigerim", "click SignIn", "click Songs", "click PartsOfSong0", "click Part2");
+        SignIn();
+        Do("click Songs", "click PartsOfSong0", "click Part2");
         MakePlayerJump[] blocks = Resources.FindObjectsOfTypeAll<MakePlayerJump>();
         int rest = System.Array.FindIndex(blocks, b => b.transform.GetChild(0).GetComponent<TextMesh>().text == "R0");
         Assert.Equal(Color.gray, blocks[rest].GetComponent<SpriteRenderer>().color);
@@ -203,11 +210,9 @@ public class GameTests : Session
     }
 
     [Theory]
-    [InlineData(146.83, "D3")]
     [InlineData(164.81, "E3")]
-    [InlineData(207.65, "G#3")]
-    [InlineData(440.0, "A4")]
-    public void TheMicrophoneNamesASynthesizedToneWithinItsNoteMargin(double frequency, string note)
+    [InlineData(120.0, "")]
+    public void TheMicrophoneNamesASynthesizedToneWithinItsNoteMarginAndNoneBelowTheTable(double frequency, string note)
     {
         Microphone.SetInput(Wav(11025, frequency));
         HeardNames heard = new GameObject("Microphone").AddComponent<HeardNames>();

@@ -16,7 +16,8 @@ public class HelperTests : Session
     [Fact]
     public void ScrollingBackgroundRecyclesItsLayersAndPoolsTheNotesOutsideItsWindow()
     {
-        Do("type UsernameField Aigerim", "click SignIn", "click Songs", "click PlaySong0");
+        SignIn();
+        Do("click Songs", "click PlaySong0");
         GameObject background = new GameObject("Background");
         background.SetActive(false);
         for (int i = 0; i < 3; i++)
@@ -40,7 +41,8 @@ public class HelperTests : Session
     [Fact]
     public void IncrementGroupCounterColoursTheGroupOnThePlayersFirstExitOnly()
     {
-        Do("type UsernameField Aigerim", "click SignIn", "click Songs", "click PlaySong0");
+        SignIn();
+        Do("click Songs", "click PlaySong0");
         Collider2D player = Object("Player").AddComponent<Collider2D>();
         IncrementGroupCounter counter = Attach<IncrementGroupCounter>(Vector3.zero);
         Do("wait 0.1");

@@ -16,7 +16,7 @@ public class MenuTests : Session
         Assert.Equal(Color.red, Text("LoginMessage").color);
         Assert.True(Object("LoginPanel").activeSelf);
 
-        Do("type UsernameField Aigerim", "click SignIn");
+        SignIn();
         Assert.False(Object("LoginPanel").activeSelf);
         Assert.True(Object("HomePanel").activeSelf);
         Assert.Equal("Aigerim", Text("UsernameLabel").text);
@@ -29,7 +29,8 @@ public class MenuTests : Session
     [Fact]
     public void SignOutBringsBackTheLoginPanelAndTheNextStartStaysSignedOut()
     {
-        Do("type UsernameField Aigerim", "click SignIn", "click Username", "click SignOut");
+        SignIn();
+        Do("click Username", "click SignOut");
         Assert.True(Object("LoginPanel").activeSelf);
         Assert.False(Object("UsernamePanel").activeSelf);
 
@@ -40,7 +41,8 @@ public class MenuTests : Session
     [Fact]
     public void ATabShowsItsPanelAloneWithTheClickAndTheMusicWhichTheTunerPauses()
     {
-        Do("type UsernameField Aigerim", "click SignIn", "click Songs");
+        SignIn();
+        Do("click Songs");
         foreach (string panel in Panels)
         {
             Assert.Equal(panel == "SongsPanel", Object(panel).activeSelf);
@@ -61,7 +63,8 @@ public class MenuTests : Session
     [Fact]
     public void TabsAreIgnoredDuringTheTunerTutorialAndUsernameInTutorialMode()
     {
-        Do("type UsernameField Aigerim", "click SignIn", "click Tutorial", "click TunerTutorial", "click Home", "click Songs", "click Username");
+        SignIn();
+        Do("click Tutorial", "click TunerTutorial", "click Home", "click Songs", "click Username");
         Assert.True(Object("TunerPanel").activeSelf);
         Assert.False(Object("HomePanel").activeSelf);
         Assert.False(Object("UsernamePanel").activeSelf);
@@ -108,7 +111,8 @@ public class MenuTests : Session
     [Fact]
     public void AWholeSongLoadsAllItsBarsEvenAfterAPart()
     {
-        Do("type UsernameField Aigerim", "click SignIn", "click Songs", "click PartsOfSong1", "click Part2", "click Exit");
+        SignIn();
+        Do("click Songs", "click PartsOfSong1", "click Part2", "click Exit");
         Do("click Songs", "click PlaySong1");
         Assert.Equal(NotesIn("song1.xml", 0, 11), Blocks());
     }
@@ -116,7 +120,7 @@ public class MenuTests : Session
     [Fact]
     public void APartLoadsItsBarsOfTheChosenSongAfterAnAutomaticSignIn()
     {
-        Do("type UsernameField Aigerim", "click SignIn");
+        SignIn();
         Restart();
         Do("click Songs", "click PartsOfSong0", "click Part2");
         Assert.True(Object("Player"));
@@ -126,7 +130,8 @@ public class MenuTests : Session
     [Fact]
     public void TheTunerMovesTheMarkerByTheToneDistanceAndGrowsItInTune()
     {
-        Do("type UsernameField Aigerim", "click SignIn", "mic " + Wav(11025, 157), "click Tuner", "click UpperString", "wait 2");
+        SignIn();
+        Do("mic " + Wav(11025, 157), "click Tuner", "click UpperString", "wait 2");
         Assert.Equal("10", Text("Difference").text);
         Assert.Equal(1f, Object("TunerBall").transform.position.x, 2);
         Assert.Equal(Color.green, Find<Image>("UpperStringImage").color);
@@ -140,7 +145,8 @@ public class MenuTests : Session
     [Fact]
     public void TheTunerTakesOnlyPitchesWithin40HzAndCountsOneHzOffAsInTune()
     {
-        Do("type UsernameField Aigerim", "click SignIn", "click Tuner", "click UpperString", "wait 1");
+        SignIn();
+        Do("click Tuner", "click UpperString", "wait 1");
         MovePerFrequency ball = Find<MovePerFrequency>("TunerBall");
         string Difference(params int[] pitches)
         {

@@ -54,9 +54,15 @@ public abstract class Session : IDisposable
 
     protected static Text Text(string name) => Find<Text>(name);
 
+    protected static void SignIn()
+    {
+        Do("type UsernameField Aigerim", "click SignIn");
+    }
+
     protected static void SignInInEnglish()
     {
-        Do("type UsernameField Aigerim", "click SignIn", "click Settings", "click English");
+        SignIn();
+        Do("click Settings", "click English");
     }
 
     /// <summary>Runs frames until the condition holds, for at most that many seconds.</summary>
