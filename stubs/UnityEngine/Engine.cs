@@ -108,7 +108,7 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> AllActive()
         {
-            return roots.ToArray().SelectMany(Descendants).Where(g => g.activeInHierarchy).ToList();
+            return Resources.FindObjectsOfTypeAll<GameObject>().Where(g => g.activeInHierarchy).ToList();
         }
 
         internal static IEnumerable<GameObject> Descendants(GameObject go)

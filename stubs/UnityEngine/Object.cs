@@ -218,11 +218,6 @@ namespace UnityEngine
             }
         }
 
-        public static GameObject Find(string name)
-        {
-            return Engine.AllActive().FirstOrDefault(g => g.name == name);
-        }
-
         public static GameObject FindGameObjectWithTag(string tag)
         {
             return Engine.AllActive().FirstOrDefault(g => g.tag == tag);
