@@ -173,6 +173,7 @@ public class AudioFeedbackClapurri : MonoBehaviour
 				if ((int)(f0s [i]) < 170 && (int)(f0s [i]) > 155) {
 					UnityEngine.Debug.Log ("note: " + frequencyToNoteName ((int)(f0s [i])) + " frequency: " + (int)(f0s [i]));
 				}
+				receivedValues += (int)(f0s [i]) + " ";
 
 				receivedNoteNames.Add (frequencyToNoteName ((int)(f0s [i])));
 			}
@@ -205,7 +206,7 @@ public class AudioFeedbackClapurri : MonoBehaviour
 				for (int j = 0; j < f0index[i].Count; ++j) {
 					// Weights each harmonic bin by (fs·f + alpha) / (h·fs·f + beta), so higher
 					// harmonics count for less.
-					temp = temp + (samplingRate * freq[f0index[i][j]] + alpha) / ((j+1) * samplingRate * freq[f0index[i][j]] + beta) * whitenedA[f0index[i][j]];
+					temp = temp + (samplingRate * freq[f0index[i][j]] + alpha) / (f0indHarm[i][j] * samplingRate * freq[f0index[i][j]] + beta) * whitenedA[f0index[i][j]];
 				}
 				s [i] = temp;
 				if (s [i] > max) {
@@ -225,7 +226,7 @@ public class AudioFeedbackClapurri : MonoBehaviour
 					// neighbouring harmonics are reduced only once.
 					if (bin < cancelled.Length && t[bin] == 0) {
 						cancelled[bin] = cancelled[bin] + (samplingRate * freq[bin] + alpha) / ((double)f0indHarm[maxInd][j] * (double)samplingRate * freq[bin] + beta) * whitenedA[bin];
-						if (whitenedA[bin] - cancelled[bin] > 0) {
+						if (whitenedA[bin] - cancelled[bin] * dee > 0) {
 							// The cancelled amount is scaled by dee. A bin that would go negative
 							// is set to 0 instead.
 							whitenedA[bin] = whitenedA[bin] - cancelled[bin] * dee;

@@ -153,18 +153,21 @@ public class GameTests : Session
     }
 
     [Fact]
-    public void TheChordDetectorFindsBothNotesOfATwoNoteGroupFromOneRecording()
+    public void TheChordDetectorFindsBothNotesOfATwoNoteGroupFromOneRecordingAndAHighNoteAlone()
     {
         SignIn();
         Do("click Songs", "click PlaySong0");
         GameObject microphone = Object("AudioFeedback");
         microphone.SetActive(false);
         UnityEngine.Object.Destroy(microphone.GetComponent<AudioFeedback>());
-        microphone.AddComponent<AudioFeedbackClapurri>().fileReaderScript = Find<ReadDataFromFile>("DataReader");
+        AudioFeedbackClapurri detector = microphone.AddComponent<AudioFeedbackClapurri>();
+        detector.fileReaderScript = Find<ReadDataFromFile>("DataReader");
         microphone.SetActive(true);
         Do("mic " + Wav(44100, 146.83, 196), "tap");
 
         Assert.True(Within(6f, () => FirstGroup().All(r => r.color == Color.green)));
+        Do("mic " + Wav(44100, 329.63), "wait 0.5");
+        Assert.InRange(detector.f0s.Single(), 328, 332);
     }
 
     [Fact]
