@@ -469,6 +469,14 @@ public class MoveInTSeconds : MonoBehaviour {
 						transform.position = nextCoor;
 					}
 
+					// Landing on the last point ends the game; stopJumping stops all further
+					// UpdateMove calls.
+					if (listIndex >= landingPositions.Count - 1) {
+						stopJumping = true;
+						dataReaderScript.endingTheGame();
+						return;
+					}
+
 					// Uses the duration of the hop about to start; listIndex is incremented after
 					// this line.
 					timeToTravel = (wholeNoteLengthInSeconds/durations[listIndex]);
@@ -485,13 +493,6 @@ public class MoveInTSeconds : MonoBehaviour {
 
 					startPosition = landingPositions[listIndex++];
 					endPosition = landingPositions[listIndex];
-
-					// Reaching the last point ends the game; stopJumping stops all further
-					// UpdateMove calls.
-					if (listIndex >= landingPositions.Count - 1) {
-						stopJumping = true;
-						dataReaderScript.endingTheGame();
-					}
 
 					moveTimer = 0;
 				}

@@ -878,10 +878,14 @@ public class ReadDataFromFile : MonoBehaviour
     /// <summary>
     /// Called once per passed group. Scores one point per found note of the current group, then
     /// moves to the next group. On the last group it stays put and turns off playAudioOnNoteHits,
-    /// which stops later coloring, bouncing and fading.
+    /// which stops later scoring (the hops past it call again), coloring, bouncing and fading.
     /// </summary>
     public void incrementCurrentGroupOfNotes(bool isFirstGroup)
     {
+        if (!this.playAudioOnNoteHits)
+        {
+            return;
+        }
         if (this.durationsWithUnderlyingNotes[this.currentGroupOfNotes].getSize() == 2)
         {
             if (this.durationsWithUnderlyingNotes[this.currentGroupOfNotes].getNoteFoundStatus(0) == true)

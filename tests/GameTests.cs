@@ -50,7 +50,7 @@ public class GameTests : Session
     }
 
     [Fact]
-    public void APlayedSongShowsLabelsAndLightsPlaysSamplesAndScoresTheHeardNotes()
+    public void APlayedSongShowsLabelsAndLightsPlaysSamplesAndScoresEachHeardNoteOnceToItsLastPoint()
     {
         SignInInEnglish();
         Do("click Songs", "mic " + Wav(11025, 146.83), "click PlaySong0", "tap", "wait 3");
@@ -67,10 +67,11 @@ public class GameTests : Session
         Do("wait 40");
         Match score = Regex.Match(Text("GameOverScore").text, "^Your score is (\\d+)!$");
         Assert.True(score.Success);
-        Assert.True(int.Parse(score.Groups[1].Value) > 0);
         SpriteRenderer[] blocks = Resources.FindObjectsOfTypeAll<MakePlayerJump>().Select(b => b.GetComponent<SpriteRenderer>()).ToArray();
         Assert.Contains(blocks, b => b.color == Color.green);
         Assert.Contains(blocks, b => b.color == Color.red);
+        Assert.Equal(blocks.Count(b => b.color == Color.green), int.Parse(score.Groups[1].Value));
+        Assert.Equal(blocks.Last().transform.localPosition.x + blocks.Last().sprite.bounds.extents.x + 10f, PlayerX, 2);
         Assert.False(Object("GamePanel").activeSelf);
     }
 
