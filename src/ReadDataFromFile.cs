@@ -1637,8 +1637,8 @@ public class ReadDataFromFile : MonoBehaviour
                 XmlNode durationNode = node.FirstChild;
                 bool continueReadingDurationNodes = true;
                 
-                // Records how many duration nodes had been read when this bar began.
-                this.startingIndicesOfBars.Add(barIndex);
+                // Records how many groups had been kept when this bar began; rests fold into them.
+                this.startingIndicesOfBars.Add(this.durationsWithUnderlyingNotes.Count);
                 
                 while (continueReadingDurationNodes)
 				{				

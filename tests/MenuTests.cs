@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -109,12 +110,13 @@ public class MenuTests : Session
     }
 
     [Fact]
-    public void AWholeSongLoadsAllItsBarsEvenAfterAPart()
+    public void AWholeSongLoadsAndMarksAllItsBarsEvenAfterAPart()
     {
         SignIn();
         Do("click Songs", "click PartsOfSong1", "click Part2", "click Exit");
         Do("click Songs", "click PlaySong1");
         Assert.Equal(NotesIn("song1.xml", 0, 11), Blocks());
+        Assert.Equal(12, Resources.FindObjectsOfTypeAll<GameObject>().Count(o => o.name == "Bar(Clone)"));
     }
 
     [Fact]
