@@ -55,6 +55,11 @@ public class MovePerFrequency : MonoBehaviour {
 	
 	protected Color colorDeselected = new Color (1.0f, 1.0f, 1.0f, 0.3f);
 
+	// the scene's own scale, read once: later calls find the marker grown
+	void Awake () {
+		initial_ball_scale = transform.localScale.x;
+	}
+
 	// use this for initialization
 	void Start () {
 		configureStartingValues ();
@@ -82,7 +87,6 @@ public class MovePerFrequency : MonoBehaviour {
 	/// from it.
 	/// </summary>
 	private void setBallProperties() {
-		initial_ball_scale = transform.localScale.x;
 		// position the ball to the behind of the quad grid
 		transform.position = QuadGrid.transform.position;
         OuterCircle.transform.position = transform.position;
@@ -244,6 +248,7 @@ public class MovePerFrequency : MonoBehaviour {
 	}
 
 	public void setExitState() {
+		isInTutorialMode = false;
 		for (int i = 0; i < tunerSceneButtons.Length; i++) {
 			tunerSceneButtons [i].interactable = true;
 		}

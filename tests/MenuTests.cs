@@ -165,9 +165,11 @@ public class MenuTests : Session
     }
 
     [Fact]
-    public void TheTunerTutorialNarratesMovesTheMarkerAndLocksTheButtonsUntilExit()
+    public void TheTunerTutorialNarratesMovesTheMarkerAndLocksTheButtonsUntilExitThenTheTunerIsAsBefore()
     {
         SignInInEnglish();
+        Do("mic " + Wav(11025, 146.83), "click Tuner", "click UpperString", "wait 3");
+        Assert.Equal(1.5f, Object("TunerBall").transform.localScale.x, 2);
         Do("click Tutorial", "click TunerTutorial");
         Assert.Contains("Native music: play Resources/Tutorial_Audio/English/tuner_english_0.mp3", printed.ToString());
         Assert.False(Find<Button>("UpperString").interactable);
@@ -180,5 +182,12 @@ public class MenuTests : Session
         Assert.True(Find<Button>("UpperString").interactable);
         Assert.True(Object("TutorialPanel").activeSelf);
         Assert.Contains("Native music: release Resources/Tutorial_Audio/English/tuner_english_0.mp3", printed.ToString());
+
+        Do("click Tuner", "click UpperString");
+        Assert.Equal(1f, Object("TunerBall").transform.localScale.x, 2);
+        Do("mic " + Wav(11025, 157));
+        Assert.True(Within(3f, () => Text("Difference").text == "10"));
+        Do("mic " + Wav(11025, 146.83));
+        Assert.True(Within(0.5f, () => Text("Difference").text == "0"));
     }
 }
