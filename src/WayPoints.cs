@@ -48,11 +48,11 @@ public class WayPoints : MonoBehaviour {
 	void Update () {
 
 		t += Time.deltaTime;
-		// Fraction uses total time, not per waypoint; past 0.5 s it reaches 1 and Lerp lands
-		// exactly on the target.
+		// Fraction uses the time since the last waypoint was reached, or since Start for the first;
+		// past 0.5 s it reaches 1 and Lerp lands exactly on the target.
 		lerpFraction = t / MOVEMENT_TIME; 
 	
-		if (Input.GetKeyDown (KeyCode.Space) || Input.touchCount == 1) {	
+		if (Input.GetKeyDown (KeyCode.Space) || (Input.touchCount == 1 && Input.GetTouch (0).phase == TouchPhase.Began)) {	
            
 			if(!isPaused == true)
 			{
@@ -99,6 +99,7 @@ public class WayPoints : MonoBehaviour {
 			currentWayPoint++;
 			if(currentWayPoint<wayPointList.Length -1){
 				targetWayPoint= wayPointList[currentWayPoint];
+				t = 0f;
 			}
 			
     	}

@@ -91,7 +91,7 @@ public class HelperTests : Session
     }
 
     [Fact]
-    public void WayPointsShowTheSpeedAsStarsAndWalkWhileUnpausedToTheLastButOne()
+    public void WayPointsShowTheSpeedAsStarsAndWalkSmoothlyAfterATapToTheLastButOne()
     {
         Do("click Settings", "click English", "click Fast");
         WayPoints walker = Attach<WayPoints>(Vector3.zero);
@@ -108,7 +108,8 @@ public class HelperTests : Session
         walker.startRunning(points);
         Do("wait 1");
         Assert.Equal(0f, walker.transform.position.x);
-        Input.PressKey(KeyCode.Space);
+        Do("tap", "wait 0.1");
+        Assert.InRange(walker.transform.position.x, 2.01f, 3.99f);
         Do("wait 1");
         Assert.Equal(4f, walker.transform.position.x, 2);
         Assert.Equal(2, walker.currentWayPoint);
