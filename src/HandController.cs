@@ -29,10 +29,11 @@ public class HandController : MonoBehaviour
 
     /// <summary>
     /// Resets every finger to white, then fades one finger from white to color over time seconds.
-    /// An index of -1 only resets. Earlier fades are not stopped.
+    /// An index of -1 only resets. Earlier fades are stopped first.
     /// </summary>
     public void LerpFingerColors(int fingerIndex, Color color, float time)
     {
+        StopAllCoroutines();
         resetHandColors();
         if (fingerIndex != -1)
         {

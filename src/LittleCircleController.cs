@@ -24,11 +24,11 @@ public class LittleCircleController : MonoBehaviour
     }
 
     /// <summary>
-    /// Alpha drops to 0 immediately, whatever time is passed. A fade-in still running keeps writing
-    /// alpha on later frames.
+    /// Alpha drops to 0 immediately, whatever time is passed. A fade-in still running is stopped.
     /// </summary>
     public void FadeMeOut(float time)
     {
+        StopAllCoroutines();
         StartCoroutine(DoFastFadeOutNonDeltaTime());
 
     }

@@ -36,6 +36,10 @@ public class LoadMainScene : MonoBehaviour
         Instance = this; //Have a static reference to Load my AudioFeedBack...
         SceneManager.sceneLoaded += OnSceneLoaded;
     }
+    void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
+    }
 
 
 
@@ -62,7 +66,7 @@ public class LoadMainScene : MonoBehaviour
         loadingPanel.SetActive(true);
         backgroundAudioScript.unloadAudioData();
         buttonsAudioScript.unloadAudioData();
-        SceneManager.LoadScene(1); 
+        SceneManager.LoadScene(buildIndex); 
     }
 
 

@@ -55,6 +55,7 @@ namespace UnityEngine
                 }
                 foreach (Component c in go.components)
                 {
+                    if (c is MonoBehaviour b && b.awoken) Engine.Send(b, "OnDestroy");
                     c.destroyed = true;
                 }
             }
@@ -328,6 +329,11 @@ namespace UnityEngine
         public void StopCoroutine(string methodName)
         {
             routines.RemoveAll(r => r.name == methodName);
+        }
+
+        public void StopAllCoroutines()
+        {
+            routines.Clear();
         }
 
         private Coroutine Begin(IEnumerator routine, string methodName)
