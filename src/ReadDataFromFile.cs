@@ -1618,7 +1618,6 @@ public class ReadDataFromFile : MonoBehaviour
         string xpath = "//song/bar";
         XmlNodeList nodes = xmlDoc.SelectNodes(xpath);
 
-        int barIndex = 0;
         foreach (XmlNode node in nodes)
         {
             // Attributes are read by position, not by name. A bar's first is its number. A
@@ -1739,9 +1738,6 @@ public class ReadDataFromFile : MonoBehaviour
                                 // is drawn at its own size, apart from the merged group length.
                                 this.durationsWithUnderlyingNotes[lastIndex].restDuration = (int)newDurationNote.duration;
                             }
-
-                            // Counts every duration node, rests included.
-                            barIndex++;
                         }
                         durationNode = durationNode.NextSibling;
                     }
